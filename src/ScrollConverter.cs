@@ -24,10 +24,10 @@ public sealed class ScrollConverter
         remainderX -= dx * unitsPerPixel;     // natural direction inversion
         // Truncate rounds toward zero, so negative totals also keep their fraction; -1.6 emits -1
         // and keeps -0.6.
-        int horizontal = (int)Math.Truncate(remainderY);
-        int vertical = (int)Math.Truncate(remainderX);
-        remainderY -= horizontal;
-        remainderX -= vertical;
+        int horizontal = (int)Math.Truncate(remainderX);
+        int vertical = (int)Math.Truncate(remainderY);
+        remainderX -= horizontal;
+        remainderY -= vertical;
         // The reset runs after the values are computed, so the current event still scrolls and
         // only the leftover fraction is dropped.
         if (phase is ScrollPhase.Began or ScrollPhase.Ended or ScrollPhase.MomentumEnded)
