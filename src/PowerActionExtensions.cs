@@ -5,5 +5,5 @@ namespace Mouse.Core;
 
 public static class PowerActionExtensions
 {
-    public static bool IsDestructive(this PowerAction action) => action is PowerAction.Restart or PowerAction.Shutdown or PowerAction.LogOut;
+    public static bool IsDestructive(this PowerAction action) => action is PowerAction.Restart or PowerAction.ShutDown or PowerAction.LogOut;
 }
