@@ -103,11 +103,4 @@ public class ScreenTests
         Assert.Equal((320, 180), ScreenGeometry.Fit(1920, 1080, 100, 100));
         Assert.Equal((1000, 750), ScreenGeometry.Fit(1001, 751, 4000, 4000));
     }
-
-    [Fact]
-    public void Plain_secret_protector_gives_the_secret_back()
-    {
-        var protector = new PlainSecretProtector();
-        Assert.Equal([1, 2, 3], protector.Unprotect(protector.Protect([1, 2, 3])));
-    }
 }

@@ -1,6 +1,6 @@
 namespace Mouse.Core.Tests;
 
-public class ShortcutTranslatorTests
+public class InputTests
 {
     [Fact]
     public void Translate_applies_the_mac_rules_and_falls_back_to_a_chord()
