@@ -60,32 +60,32 @@ public static class ShortcutTranslator
         var sh = shift ? WinModifiers.Shift : WinModifiers.None;
 
         // Cmd+Space / Tab / Esc
-        if (vk == Vk.Space && cmd && !opt && !ctrl && !shift) return new[] { (KeyStep)Press(Vk.S, WinModifiers.Win) };
+        if (vk == Vk.Space && cmd && !opt && !ctrl && !shift) return new[] { Press(Vk.S, WinModifiers.Win) };
         // Shift is kept so that ⇧⌘Tab becomes Shift+Alt+Tab, which cycles backward.
-        if (vk == Vk.Tab && cmd && !opt && !ctrl) return new[] { (KeyStep)Press(Vk.Tab, WinModifiers.Alt | sh) };
+        if (vk == Vk.Tab && cmd && !opt && !ctrl) return new[] { Press(Vk.Tab, WinModifiers.Alt | sh) };
         // ⌘⌥Esc becomes Ctrl+Shift+Esc.
-        if (vk == Vk.Escape && cmd && opt) return new[] { (KeyStep)Press(Vk.Escape, WinModifiers.Ctrl | WinModifiers.Shift) };
+        if (vk == Vk.Escape && cmd && opt) return new[] { Press(Vk.Escape, WinModifiers.Ctrl | WinModifiers.Shift) };
 
         if (Vk.IsArrow(vk))
         {
             // ⌘← gives Home and ⌘→ gives End. ⌘↑ gives Ctrl+Home and ⌘↓ gives Ctrl+End. Shift
             // rides along to extend the selection.
             if (cmd && !opt && !ctrl)
-                return new[] { (KeyStep)Press(vk == Vk.Left ? Vk.Home : vk == Vk.Right ? Vk.End : vk == Vk.Up ? Vk.Home : Vk.End,
+                return new[] { Press(vk == Vk.Left ? Vk.Home : vk == Vk.Right ? Vk.End : vk == Vk.Up ? Vk.Home : Vk.End,
                     (vk is Vk.Up or Vk.Down ? WinModifiers.Ctrl : WinModifiers.None) | sh) };
-            if (opt && !cmd && !ctrl) return new[] { (KeyStep)Press(vk, WinModifiers.Ctrl | sh) };    // word move
+            if (opt && !cmd && !ctrl) return new[] { Press(vk, WinModifiers.Ctrl | sh) };    // word move
             // ⌃ arrows are Spaces (Mission Control), desktop switching.
             if (ctrl && !cmd && !opt && !shift)
                 return vk is Vk.Left or Vk.Right
-                    ? new[] { (KeyStep)Press(vk, WinModifiers.Ctrl | WinModifiers.Win) }
-                    : new[] { (KeyStep)Press(Vk.Tab, WinModifiers.Win) };   // Up / Down = Mission Control
+                    ? new[] { Press(vk, WinModifiers.Ctrl | WinModifiers.Win) }
+                    : new[] { Press(Vk.Tab, WinModifiers.Win) };   // Up / Down = Mission Control
         }
 
         // Ctrl+Back skips this block and reaches the plain-chord fallback.
         if (vk == Vk.Back && !ctrl)
         {
             // ⌥⌫ deletes the word behind the cursor (Ctrl+Back).
-            if (opt && !cmd && !ctrl) return new[] { (KeyStep)Press(Vk.Back, WinModifiers.Ctrl) };
+            if (opt && !cmd && !ctrl) return new[] { Press(Vk.Back, WinModifiers.Ctrl) };
             // macOS ⌘⌫ deletes to line start: select to Home, then delete.
             if (cmd && !opt) return new KeyStep[]
             {
@@ -94,7 +94,7 @@ public static class ShortcutTranslator
             };
         }
         // ⌥ with forward delete removes the word after the cursor.
-        if (vk == Vk.Delete && opt && !cmd && !ctrl) return new[] { (KeyStep)Press(Vk.Delete, WinModifiers.Ctrl) };
+        if (vk == Vk.Delete && opt && !cmd && !ctrl) return new[] { Press(Vk.Delete, WinModifiers.Ctrl) };
 
         // Only Command without Option reaches these cases. Combinations without a matching case
         // fall through to the plain chord.
@@ -104,20 +104,20 @@ public static class ShortcutTranslator
             switch (vk)
             {
                 // ⌘Q closes the window with Alt+F4.
-                case Vk.Q when plainMod: return new[] { (KeyStep)Press(Vk.F4, WinModifiers.Alt) };
+                case Vk.Q when plainMod: return new[] { Press(Vk.F4, WinModifiers.Alt) };
                 case Vk.Q when ctrl && !shift: return new[] { new KeyStep.LockScreen() };        // ⌃⌘Q
                 // ⌘H and ⌘M both minimize the window.
                 case Vk.H when plainMod: case Vk.M when plainMod: return new[] { new KeyStep.MinimizeWindow() };  // ⌘H
                 case Vk.F when ctrl && !shift: return new[] { Press(Vk.F11, WinModifiers.None) }; // fullscreen
                 // ⇧⌘3, ⇧⌘4 and ⇧⌘5 all open the Windows snipping chord, Win+Shift+S.
                 case Vk.Digit3 or Vk.Digit4 or Vk.Digit5 when shift && !ctrl:
-                    return new[] { (KeyStep)Press(Vk.S, WinModifiers.Shift | WinModifiers.Win) };  // screenshots
+                    return new[] { Press(Vk.S, WinModifiers.Shift | WinModifiers.Win) };  // screenshots
                 // ⇧⌘Z (redo) becomes Ctrl+Y.
-                case Vk.Z when shift && !ctrl: return new[] { (KeyStep)Press(Vk.Y, WinModifiers.Ctrl) };  // ⇧⌘Z
+                case Vk.Z when shift && !ctrl: return new[] { Press(Vk.Y, WinModifiers.Ctrl) };  // ⇧⌘Z
             }
         }
 
-        return new[] { (KeyStep)Press(vk, Map(modifiers)) };
+        return new[] { Press(vk, Map(modifiers)) };
     }
 
     /// <summary>
