@@ -29,17 +29,17 @@ public sealed record ScreenPacket(uint Frame, bool IsKeyframe, IReadOnlyList<byt
 	/// </summary>
 	public byte[] Encode()
 	{
-		var data = new byte[1 + 1 + 4 + 1 + ParameterSets.Sum(@set => 2 + @set.Length) + Sample.Length];
+		var data = new byte[1 + 1 + 4 + 1 + ParameterSets.Sum(set => 2 + set.Length) + Sample.Length];
 		data[0] = Tag;
 		data[1] = (byte)(IsKeyframe ? 1 : 0);
 		BinaryPrimitives.WriteUInt32BigEndian(data.AsSpan(2), Frame);
 		data[6] = checked((byte)ParameterSets.Count);
 		var at = 7;
-		foreach (var @set in ParameterSets)
+		foreach (var set in ParameterSets)
 		{
-			BinaryPrimitives.WriteUInt16BigEndian(data.AsSpan(at), checked((ushort)@set.Length));
-			@set.CopyTo(data, at + 2);
-			at += 2 + @set.Length;
+			BinaryPrimitives.WriteUInt16BigEndian(data.AsSpan(at), checked((ushort)set.Length));
+			set.CopyTo(data, at + 2);
+			at += 2 + set.Length;
 		}
 
 		Sample.CopyTo(data, at);
