@@ -56,10 +56,10 @@ public static class Nv12Converter
 			        var averageRed = (red[0] + red[1] + red[2] + red[3] + 2) >> 2;
 			        var averageGreen = (green[0] + green[1] + green[2] + green[3] + 2) >> 2;
 			        var averageBlue = (blue[0] + blue[1] + blue[2] + blue[3] + 2) >> 2;
-			        var u = chroma + (pair * width) + dx;
-			        u[0] = Clamp((-6596 * averageRed - 22181 * averageGreen + 28784 * averageBlue
+			        var uv = chroma + (pair * width) + dx;
+			        uv[0] = Clamp((-6596 * averageRed - 22181 * averageGreen + 28784 * averageBlue
 							+ 32768 + (128 << 16)) >> 16);
-			        u[1] = Clamp((28784 * averageRed - 26149 * averageGreen - 2636 * averageBlue
+			        uv[1] = Clamp((28784 * averageRed - 26149 * averageGreen - 2636 * averageBlue
 							+ 32768 + (128 << 16)) >> 16);
 		        }
 	        });
