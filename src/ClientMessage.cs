@@ -19,7 +19,8 @@ public abstract record ClientMessage {
     [SwiftCase("text")]
     public sealed record Text([property: System.Text.Json.Serialization.JsonPropertyName("_0")] string Value) : ClientMessage {
         public override string ToString() => $"Text {{ {Value.Length} characters }}";
-    };
+    }
+
     [SwiftCase("key")]
     public sealed record Key([property: System.Text.Json.Serialization.JsonPropertyName("_0")] SpecialKey Value, KeyModifiers Modifiers) : ClientMessage;
 
